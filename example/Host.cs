@@ -13,7 +13,7 @@ public static class Host
     static readonly List<GameObject> objects = new List<GameObject>();
     static readonly List<(GameObject, GameObject)> touching = new List<(GameObject, GameObject)>();
     static int frame;
-    public static bool quitting;
+    static bool quitting;
 
     static Host() => Application.quitting += () => quitting = true;
 

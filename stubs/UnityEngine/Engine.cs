@@ -53,6 +53,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             GameObject.world.Clear();
+            // No key held in the last scene counts as held before the first frame of this one.
             Input.SetKeys(new KeyCode[0]);
             Input.SetKeys(new KeyCode[0]);
         }
