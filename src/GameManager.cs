@@ -32,12 +32,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Throws if called before the first StartNextRound, since previousActions is unset until then,
-    /// or past the copied length.
+    /// Throws if called before the first StartNextRound, since previousActions is unset until then.
+    /// Past the copied length nothing was recorded, so it gives None.
     /// </summary>
     public Player.Actions GetAction(int time)
     {
-        return previousActions[time];
+        return time < previousActions.Length ? previousActions[time] : Player.Actions.None;
     }
     /// <summary>
     /// Grows the buffer by 5000 entries when time is past the end; one growth only covers time

@@ -16,6 +16,7 @@ public class Player : MonoBehaviour
     public bool isReplaying;
     [SerializeField]
     int timer;
+    int respawnFrame = -1;
 
 
     public KeyCode jumpKey;
@@ -69,10 +70,11 @@ public class Player : MonoBehaviour
         // index 1.
         timer += 1;
 
-        // Key-down checks in FixedUpdate can be missed or doubled when physics ticks differ from
-        // rendered frames.
-        if (Input.GetKeyDown(KeyCode.R))
+        // Key-down checks in FixedUpdate can be missed when a frame runs no physics tick, and hold
+        // in every tick of a frame that runs several, so R respawns once a frame.
+        if (Input.GetKeyDown(KeyCode.R) && respawnFrame != Time.frameCount)
         {
+            respawnFrame = Time.frameCount;
             Respawn();
         }
 

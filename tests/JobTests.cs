@@ -66,6 +66,18 @@ public class JobTests
         var replayed = round.Select(line => Host.Frame("").Split(" v ")[2].Split(' ')[0]).ToList();
         Assert.Equal(played, replayed);
         Assert.Equal("2.00,0.00", played[1]);
+
+        // A frame that runs two physics ticks respawns once: the round just played stays the Dummy's.
+        Play("RightArrow", "R");
+        GameObject.Find("Player").SendMessage("FixedUpdate");
+        Assert.Contains(Player.Actions.Right, gameManager.previousActions);
+
+        // Replayed past the end of the recording, the Dummy stands still.
+        for (int tick = 1; tick <= gameManager.previousActions.Length; tick++)
+        {
+            Host.Frame("");
+        }
+        Assert.Contains("dummy 0.00,0.00 v 0.00,0.00", Play(""));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine: keys, quitting, the log, assets and the scene.
+// A plain stand-in for the Unity engine: keys, frames, quitting, the log, assets and the scene.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +12,7 @@ namespace UnityEngine
         /// <summary>Called by the host at the start of each frame with the keys held in it.</summary>
         public static void SetKeys(IEnumerable<KeyCode> keys)
         {
+            Time.frameCount++;
             heldBefore = held;
             held = new HashSet<KeyCode>(keys);
         }
@@ -19,6 +20,12 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
 
         public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !heldBefore.Contains(key);
+    }
+
+    public static class Time
+    {
+        /// <summary>Frames begun so far; each Input.SetKeys begins one.</summary>
+        public static int frameCount { get; internal set; }
     }
 
     public static class Application
