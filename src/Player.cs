@@ -282,9 +282,10 @@ public class Player : MonoBehaviour
     {
 
         Debug.Log(collision.gameObject.tag); 
-        if (collision.gameObject.tag == "SavePoint")
+        if (collision.gameObject.tag == "SavePoint" && !isDummy)
         {
-            // Later respawns use this save point's position as the start.
+            // Later respawns use this save point's position as the start; only the live player's
+            // start is used, so the dummy takes no save point.
             startPosi = collision.transform.position;
             gameManager.ChangeSavePoint(collision.gameObject);
         } else if (collision.gameObject.tag == "Goal")
