@@ -141,18 +141,18 @@ public class Player : MonoBehaviour
             }
             
             
-            bool j = false;
+            bool jumped = false;
             // Both branches call Jump, so holding the key jumps again on every tick where canJump
             // is set.
             if (Input.GetKeyDown(jumpKey))
             {
-                j = Jump();
+                jumped = Jump();
                 
                 
             }
             else if (Input.GetKey(jumpKey))
             {
-                j = Jump();
+                jumped = Jump();
             }
 
 
@@ -164,7 +164,7 @@ public class Player : MonoBehaviour
 
                 
 
-                if (j)
+                if (jumped)
                 {
                     gameManager.SetAction(timer, Actions.LeftJump);
                 }
@@ -177,7 +177,7 @@ public class Player : MonoBehaviour
             {
                 Run(false);
                 
-                if (j)
+                if (jumped)
                 {
                     gameManager.SetAction(timer, Actions.RightJump);
                 }
@@ -191,7 +191,7 @@ public class Player : MonoBehaviour
                 StopFromRun();
 
                 
-                if (j)
+                if (jumped)
                 {
                     gameManager.SetAction(timer, Actions.Jump);
                 }
