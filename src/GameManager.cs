@@ -50,11 +50,11 @@ public class GameManager : MonoBehaviour
             currentActions[time] = action;
 
         } else {
-            Player.Actions[] tmp = new Player.Actions[currentActions.Length + 5000];
+            Player.Actions[] grown = new Player.Actions[currentActions.Length + 5000];
             for (int i = 0; i < currentActions.Length; i++) {
-                tmp[i] = currentActions[i];
+                grown[i] = currentActions[i];
             }
-            currentActions = tmp;
+            currentActions = grown;
             currentActions[time] = action;
         }
 
